@@ -31,8 +31,8 @@ public class Gameplay : MonoBehaviour {
     public Material Road,Trees, TreeTrunk;
     int timeLeft;
     /// <summary>
-    /// These static flags are assigned outside this class. Being static, they keep their values
-    /// across scene reloads until something else changes them.
+    /// These static flags are assigned by the level's LevelResources prefab as it awakes. Being
+    /// static, they keep their values across scene reloads until something else changes them.
     /// </summary>
     public static bool SoldierBool, Cargo1Bool, Cargo2Bool, Cargo3Bool;
     private void Start()
@@ -772,8 +772,8 @@ public class Gameplay : MonoBehaviour {
 
     /// <summary>
     /// OnTriggerStay fires once per physics step for as long as the truck overlaps a zone, and j
-    /// counts those steps. The parking zones need j above 25, so 26 steps, about 0.52 s at Unity's
-    /// default 0.02 s fixed step. j is shared with the other parking zones and the GameOver zone
+    /// counts the steps before this one. The parking zones need j above 25, so the 27th step loads,
+    /// about 0.54 s at Unity's default 0.02 s fixed step. j is shared with the other parking zones and the GameOver zone
     /// and is never reset, so steps counted in one zone carry over to the next.
     /// </summary>
     void OnTriggerStay(Collider other)
@@ -1001,7 +1001,7 @@ public class Gameplay : MonoBehaviour {
 
         else if (other.gameObject.CompareTag("GameOver"))
         {
-            // The GameOver zone needs j above 100, so 101 steps, about 2 s at the default fixed
+            // The GameOver zone needs j above 100, so the 102nd step, about 2 s at the default fixed
             // step. Because j is shared, steps already spent in a parking zone count toward this
             // limit.
             if (j > 100)
