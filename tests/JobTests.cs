@@ -185,9 +185,9 @@ public class JobTests : Play
     public void TurnHintShowsFor2Seconds()
     {
         Level(1);
-        Do("enter TurnCollider");
+        Do("enter TurnCollider", "wait 1.9");
         Assert.True(Active("TurnText"));
-        Do("wait 2");
+        Do("wait 0.2");
         Assert.False(Active("TurnText"));
     }
 
@@ -197,8 +197,9 @@ public class JobTests : Play
         Level(1);
         Do("enter bomb");
         Assert.True(Active("FireBall") && Frozen() && !Find("Truck").GetComponent<RCCCarControllerV2>().enabled);
+        Do("wait 1.9");
         Assert.False(Active("LevelFail"));
-        Do("wait 2");
+        Do("wait 0.2");
         Assert.True(Active("LevelFail"));
     }
 
