@@ -139,7 +139,7 @@ public static class Host
         return Engine.All().FirstOrDefault(g => g.name == name);
     }
 
-    public static string Show()
+    static string Show()
     {
         var text = new StringBuilder();
         foreach (var root in Engine.roots)
