@@ -31,12 +31,25 @@ public class Gameplay : MonoBehaviour {
     public Material Road,Trees, TreeTrunk;
     int timeLeft;
     /// <summary>
+    /// The materials and the terrain data are assets shared by every scene. What they held before
+    /// this level set its textures is kept here and put back in OnDestroy.
+    /// </summary>
+    Texture roadTex, treesTex, treeTrunkTex, soldierTex;
+    TerrainData terrainData;
+    SplatPrototype[] splatPrototypes;
+    /// <summary>
     /// These static flags are assigned by the level's LevelResources prefab as it awakes. Being
     /// static, they keep their values across scene reloads until something else changes them.
     /// </summary>
     public static bool SoldierBool, Cargo1Bool, Cargo2Bool, Cargo3Bool;
     private void Start()
     {
+        roadTex = Road.GetTexture("_MainTex");
+        treesTex = Trees.GetTexture("_MainTex");
+        treeTrunkTex = TreeTrunk.GetTexture("_MainTex");
+        soldierTex = SoldierMat.GetTexture("_MainTex");
+        terrainData = trn.terrainData;
+        splatPrototypes = terrainData.splatPrototypes;
         Analytics.StartLevel();
        
         // A saved "Sound" of 1 mutes audio and 0 unmutes it. Any other value leaves the current
@@ -191,9 +204,6 @@ public class Gameplay : MonoBehaviour {
             RainSeen();
             
             time = 180;
-            // Road is a shared material, not a per-renderer instance, so the texture assigned here
-            // stays on it after this scene. Levels that assign no road texture keep whichever one
-            // was set last.
             Road.SetTexture("_MainTex", DirtRoadTex);
         }
         else if (PlayerPrefs.GetInt("Level") == 7)
@@ -462,8 +472,6 @@ public class Gameplay : MonoBehaviour {
             Instantiate(Resources.Load("RoadTurnColliders"));
 
             time = 180;
-            // The tree and trunk materials are shared too. Snow textures set here remain for later
-            // scenes that do not assign their own.
             Trees.SetTexture("_MainTex", SnowTreeTex);
             TreeTrunk.SetTexture("_MainTex", TreeTrunkTex);
 
@@ -612,6 +620,15 @@ public class Gameplay : MonoBehaviour {
         Door3 = GameObject.Find("Gate3");
         Door4 = GameObject.Find("Gate4");
         AdsScript.ShowTopLeftBanner();
+    }
+
+    void OnDestroy()
+    {
+        Road.SetTexture("_MainTex", roadTex);
+        Trees.SetTexture("_MainTex", treesTex);
+        TreeTrunk.SetTexture("_MainTex", treeTrunkTex);
+        SoldierMat.SetTexture("_MainTex", soldierTex);
+        terrainData.splatPrototypes = splatPrototypes;
     }
 
     /// <summary>
@@ -1075,8 +1092,6 @@ public class Gameplay : MonoBehaviour {
         // A child named "Rain" must exist under this object. Snow likewise needs a child named
         // "Snow".
         transform.Find("Rain").gameObject.SetActive(true);
-        // The soldier material is shared, so the brown texture stays on it after a rain level
-        // ends.
         SoldierMat.SetTexture("_MainTex", SoldierBrownTex);
 
     }
@@ -1095,8 +1110,6 @@ public class Gameplay : MonoBehaviour {
 
         }
 
-        // terrainData is an asset, so this assignment changes the terrain for every level that
-        // uses it, not just this scene.
         trn.terrainData.splatPrototypes = tex;
         RenderSettings.skybox = SnowSky;
         RenderSettings.ambientIntensity = 1f;

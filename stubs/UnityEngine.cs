@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine, which no registry serves: the namespaces UnityEngine, UnityEngine.UI,
 // UnityEngine.Audio and UnityEngine.SceneManagement, with only the members that the game's scripts, the
-// example host and the tests call. It runs the scripts as Unity does (deferred scene loads, Awake, Start and
-// Update, coroutines on scaled time, Instantiate, Destroy, Find, SendMessage, PlayerPrefs in memory) and
-// renders, simulates and plays nothing. The host drives it through Engine's three hooks.
+// example host and the tests call. It runs the scripts as Unity does (deferred scene loads, Awake, Start,
+// Update and OnDestroy, coroutines on scaled time, Instantiate, Destroy, Find, SendMessage, PlayerPrefs in
+// memory) and renders, simulates and plays nothing. The host drives it through Engine's three hooks.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -211,6 +211,10 @@ namespace UnityEngine
 
         internal static void Remove(GameObject gameObject)
         {
+            foreach (var behaviour in Behaviours(Tree(gameObject)))
+            {
+                Call(behaviour, "OnDestroy");
+            }
             foreach (var g in Tree(gameObject))
             {
                 g.destroyed = true;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on: the level table, the unlock chain, the parking step count and the replay step.
+/// The rules that the jobs rest on: the level table, the terrain after a snow level, the unlock chain, the parking step count and the replay step.
 /// </summary>
 public class RuleTests : Play
 {
@@ -31,6 +31,15 @@ public class RuleTests : Play
         Assert.True(weather != "Rain" || Game().SoldierMat.GetTexture("_MainTex").name == "SoldierBrown");
         Assert.True(weather != "Snow" || Game().Trees.GetTexture("_MainTex").name == "SnowTree"
             && Game().trn.terrainData.splatPrototypes.Select(p => p.texture).SequenceEqual(Game().SnowTexture));
+    }
+
+    [Fact]
+    public void ASnowLevelLeavesTheTerrainAsItWas()
+    {
+        Level(16);
+        Do("click OnMainMenuClick", "wait 1");
+        Level(1);
+        Assert.Equal(new[] { "Grass" }, Game().trn.terrainData.splatPrototypes.Select(p => p.texture.name));
     }
 
     [Theory]
