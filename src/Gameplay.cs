@@ -735,6 +735,11 @@ public class Gameplay : MonoBehaviour {
             GetComponent<RCCCarControllerV2>().enabled = false;
             StartCoroutine(BombFail());
         }
+        else if (other.gameObject.CompareTag("GameOver") || other.gameObject.tag.StartsWith("ParkingBase"))
+        {
+            // Each parking zone and the GameOver zone counts its steps from the truck's entry.
+            j = 0;
+        }
     }
 
     IEnumerator BombFail()
@@ -790,8 +795,8 @@ public class Gameplay : MonoBehaviour {
     /// <summary>
     /// OnTriggerStay fires once per physics step for as long as the truck overlaps a zone, and j
     /// counts the steps before this one. The parking zones need j above 25, so the 27th step loads,
-    /// about 0.54 s at Unity's default 0.02 s fixed step. j is shared with the other parking zones and the GameOver zone
-    /// and is never reset, so steps counted in one zone carry over to the next.
+    /// about 0.54 s at Unity's default 0.02 s fixed step. OnTriggerEnter sets j back to 0 as the truck
+    /// enters a zone.
     /// </summary>
     void OnTriggerStay(Collider other)
     {
@@ -1019,8 +1024,7 @@ public class Gameplay : MonoBehaviour {
         else if (other.gameObject.CompareTag("GameOver"))
         {
             // The GameOver zone needs j above 100, so the 102nd step, about 2 s at the default fixed
-            // step. Because j is shared, steps already spent in a parking zone count toward this
-            // limit.
+            // step.
             if (j > 100)
             {
                 LevelFail.SetActive(true);
