@@ -29,7 +29,6 @@ public class Gameplay : MonoBehaviour {
     public Terrain trn;
     public Texture2D[] SnowTexture;
     public Material Road,Trees, TreeTrunk;
-    int timeLeft;
     /// <summary>
     /// The materials and the terrain data are assets shared by every scene. What they held before
     /// this level set its textures is kept here and put back in OnDestroy.
@@ -702,10 +701,8 @@ public class Gameplay : MonoBehaviour {
             // Unlocking runs first, so the saved "Level" already points to the next level while
             // the complete panel is shown.
             UnlockLevels();
-            // Parsing the int's own string gives back the same value, so timeLeft equals time. The
-            // score is double the seconds left; for example, 137 s left scores 274.
-            timeLeft = int.Parse(time.ToString());
-            ScoreText.text = (timeLeft * 2).ToString();
+            // The score is double the seconds left; for example, 137 s left scores 274.
+            ScoreText.text = (time * 2).ToString();
             LevelComplete.SetActive(true);
             AdsScript.RemoveTopLeftBanner();
             AdsScript.ShowAdOnLevelCompleteOrPause();
