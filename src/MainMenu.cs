@@ -310,10 +310,9 @@ public class MainMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The parameter a hides the static field a inside this method. The level number is saved under
-	/// "Level", the key PlayUI also reads and rewrites.
+	/// The level number is saved under "Level", the key PlayUI also reads and rewrites.
 	/// </summary>
-	public void LoadLevel(int a)
+	public void LoadLevel(int level)
 	{
 		AdsScript.RemoveTopRightBanner();
 		AdsScript.RemoveBottomRightBanner();
@@ -322,7 +321,7 @@ public class MainMenu : MonoBehaviour
 		LoadingPanel.SetActive (true);
 
 
-		PlayerPrefs.SetInt("Level", a);
+		PlayerPrefs.SetInt("Level", level);
 		// Started by name, so StopCoroutine("LoadInterstitial") can cancel it.
 		StartCoroutine ("LoadInterstitial");
 
