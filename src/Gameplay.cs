@@ -13,11 +13,11 @@ public class Gameplay : MonoBehaviour {
     GameObject Door, Door2, Door3, Door4;
     public GameObject[] StartPoints, SittingSoldiers;
     /// <summary>
-    /// i starts at -1 so the first soldier pre-increments it to slot 0 of SittingSoldiers. The
-    /// fourth soldier makes it 3 and releases the truck, so SittingSoldiers needs at least four
-    /// entries.
+    /// soldierIndex starts at -1 so the first soldier pre-increments it to slot 0 of
+    /// SittingSoldiers. The fourth soldier makes it 3 and releases the truck, so SittingSoldiers
+    /// needs at least four entries.
     /// </summary>
-    int i = -1, j;
+    int soldierIndex = -1, zoneSteps;
     public GameObject RccCam, TruckCam, LevelComplete, LevelFail, TurnText, HeliLight, StopPanel, StartPanel;
     public GameObject Truck, FireBall, Cargo1, Cargo2, Cargo3;
     bool DoorCanBeOpen;
@@ -641,9 +641,9 @@ public class Gameplay : MonoBehaviour {
             Destroy(other.gameObject);
             // Destroying the soldier trigger first keeps the same soldier from being counted
             // twice.
-            i++;
-            SittingSoldiers[i].SetActive(true);
-            if (i == 3)
+            soldierIndex++;
+            SittingSoldiers[soldierIndex].SetActive(true);
+            if (soldierIndex == 3)
             {
                 GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
                 GetComponent<RCCCarControllerV2>().enabled = true;
@@ -735,7 +735,7 @@ public class Gameplay : MonoBehaviour {
         else if (other.gameObject.CompareTag("GameOver") || other.gameObject.tag.StartsWith("ParkingBase"))
         {
             // Each parking zone and the GameOver zone counts its steps from the truck's entry.
-            j = 0;
+            zoneSteps = 0;
         }
     }
 
@@ -790,21 +790,21 @@ public class Gameplay : MonoBehaviour {
     }
 
     /// <summary>
-    /// OnTriggerStay fires once per physics step for as long as the truck overlaps a zone, and j
-    /// counts the steps before this one. The parking zones need j above 25, so the 27th step loads,
-    /// about 0.54 s at Unity's default 0.02 s fixed step. OnTriggerEnter sets j back to 0 as the truck
-    /// enters a zone.
+    /// OnTriggerStay fires once per physics step for as long as the truck overlaps a zone, and
+    /// zoneSteps counts the steps before this one. The parking zones need zoneSteps above 25, so the
+    /// 27th step loads, about 0.54 s at Unity's default 0.02 s fixed step. OnTriggerEnter sets
+    /// zoneSteps back to 0 as the truck enters a zone.
     /// </summary>
     void OnTriggerStay(Collider other)
     {
         if (other.gameObject.CompareTag("ParkingBase1" ))
         {
-            if (j > 25)
+            if (zoneSteps > 25)
             {
                 
                 // Only the first set flag counts, checked in the order Soldier, Cargo1, Cargo2,
-                // Cargo3. If none is set, nothing loads and j keeps climbing while the truck stays
-                // parked.
+                // Cargo3. If none is set, nothing loads and zoneSteps keeps climbing while the truck
+                // stays parked.
                 if (SoldierBool)
                 {
                     GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePosition;
@@ -856,11 +856,11 @@ public class Gameplay : MonoBehaviour {
 
             }
 
-            j++;
+            zoneSteps++;
         }
         else if (other.gameObject.CompareTag("ParkingBase2"))
         {
-            if (j > 25)
+            if (zoneSteps > 25)
             {
                 
                 if (SoldierBool)
@@ -908,12 +908,12 @@ public class Gameplay : MonoBehaviour {
 
                 }
             }
-            j++;
+            zoneSteps++;
         }
         else if (other.gameObject.CompareTag("ParkingBase3"))
         {
 
-            if (j > 25)
+            if (zoneSteps > 25)
             {
                 
                 if (SoldierBool)
@@ -961,13 +961,13 @@ public class Gameplay : MonoBehaviour {
 
                 }
             }
-            j++;
+            zoneSteps++;
         }
         else if (other.gameObject.CompareTag("ParkingBase4"))
         {
 
 
-            if (j > 25)
+            if (zoneSteps > 25)
             {
                 
                 if (SoldierBool)
@@ -1015,14 +1015,14 @@ public class Gameplay : MonoBehaviour {
 
                 }
             }
-            j++;
+            zoneSteps++;
         }
 
         else if (other.gameObject.CompareTag("GameOver"))
         {
-            // The GameOver zone needs j above 100, so the 102nd step, about 2 s at the default fixed
-            // step.
-            if (j > 100)
+            // The GameOver zone needs zoneSteps above 100, so the 102nd step, about 2 s at the
+            // default fixed step.
+            if (zoneSteps > 100)
             {
                 LevelFail.SetActive(true);
                 AdsScript.RemoveTopLeftBanner();
@@ -1033,7 +1033,7 @@ public class Gameplay : MonoBehaviour {
                 AudioListener.volume = 0;
             }
 
-            j++;
+            zoneSteps++;
         }
     }
 

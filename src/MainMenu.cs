@@ -23,7 +23,7 @@ public class MainMenu : MonoBehaviour
 	public Sprite soundOn;
 	public Sprite soundOff;
 	public AudioMixer audio;
-	int i=0;
+	int unlockClicks=0;
 	/// <summary>
 	/// Set in Awake, so it points at the most recently awakened menu.
 	/// </summary>
@@ -432,7 +432,7 @@ public class MainMenu : MonoBehaviour
 	/// </summary>
 	public void UnlockLevels()
 	{
-		if (i > 30) {
+		if (unlockClicks > 30) {
 			LevelButtons[1].interactable = true;
 			LevelButtons[2].interactable = true;
 			LevelButtons[3].interactable = true;
@@ -453,7 +453,7 @@ public class MainMenu : MonoBehaviour
 			LevelButtons[18].interactable = true;
 			LevelButtons[19].interactable = true;
 		}
-		i++;
+		unlockClicks++;
 	}
 
 }

@@ -18,7 +18,7 @@ public class PlayUI : MonoBehaviour
 	public Sprite LightOn;
 	public Sprite LightOff;
 
-	int j=0;
+	int steerMode=0;
 	bool lightOn = false;
 
 	// Use this for initialization
@@ -106,17 +106,17 @@ public class PlayUI : MonoBehaviour
 	{
 		// Cycles 0 → Tilt, 1 → Touch, 2 → Steer, then back to 0. The first click always shows
 		// Tilt.
-		if (j==0) {
+		if (steerMode==0) {
 			TiltSteertouch.image.sprite = Tilt;
-			j++;
+			steerMode++;
 		}
-		else if (j==1) {
+		else if (steerMode==1) {
 			TiltSteertouch.image.sprite = Touch;
-			j++;
+			steerMode++;
 		}
-		else if (j==2) {
+		else if (steerMode==2) {
 			TiltSteertouch.image.sprite = Steer;
-			j=0;
+			steerMode=0;
 		}
 	}
 
